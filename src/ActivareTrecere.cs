@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no fields or methods.
+/// </summary>
+public class ActivareTrecere : MonoBehaviour {
+  
+
+  
+
+
+  
+}
