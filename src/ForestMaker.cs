@@ -83,6 +83,7 @@ public class ForestMaker : MonoBehaviour {
       if(_tree.name == "grass-02"){
         go = (GameObject)Instantiate(grass_02, _tree.transform.position, _tree.transform.rotation);
         go.transform.parent = transform;
+        Destroy(_tree);
       }
     }
 
