@@ -192,19 +192,17 @@ public static class Game {
         string arg = w.Length > 1 ? w[1] : "";
         switch (w.Length == 0 ? "" : w[0]) {
             case "":
-                break;
+                return Status();
             case "frames":
                 Frames(int.Parse(arg));
-                break;
+                return Status();
             case "press":
                 GameObject button = GameObject.Find(arg);
                 if (button == null) return arg + " is not shown";
                 UICamera.Press(button, TouchId(arg), new Vector2(0, 0));
-                Frames(1);
                 break;
             case "release":
                 UICamera.Release(TouchId(arg));
-                Frames(1);
                 break;
             case "tap":
                 string pressed = Command("press " + arg);
@@ -212,29 +210,25 @@ public static class Game {
                 return Command("release " + arg);
             case "tilt":
                 Input.acceleration = new Vector3(float.Parse(arg), 0, 0);
-                Frames(1);
                 break;
             case "escape":
                 Input.keysDown.Add(KeyCode.Escape);
-                Frames(1);
                 break;
             case "drag":
                 Input.touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(float.Parse(arg), float.Parse(w[2])) });
                 Frames(1);
                 Input.touches.Add(new Touch { phase = TouchPhase.Ended });
-                Frames(1);
                 break;
             case "enter":
                 main.bikeController.gameObject.SendMessage("OnTriggerEnter", GameObject.Find(arg).GetComponent<Collider>());
-                Frames(1);
                 break;
             case "finish":
                 main.WinFail(true);
-                Frames(1);
                 break;
             default:
                 return "unknown command: " + line;
         }
+        Frames(1);
         return Status();
     }
 

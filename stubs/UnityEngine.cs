@@ -479,15 +479,16 @@ public static class Engine {
     static List<MonoBehaviour> Running() {
         return Active().ToList().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
     }
+    static bool Live(MonoBehaviour b) { return b.enabled && b.gameObject.activeInHierarchy && !b.dead; }
     static void Each(string message) {
         foreach (MonoBehaviour b in Running())
-            if (b.started && b.enabled && b.gameObject.activeInHierarchy && !b.dead) b.Call(message);
+            if (b.started && Live(b)) b.Call(message);
     }
 
     /// <summary>One frame: Start, FixedUpdate and the bodies' moves, Update, coroutines, LateUpdate, destroys.</summary>
     public static void Step() {
         foreach (MonoBehaviour b in Running())
-            if (!b.started && b.enabled && b.gameObject.activeInHierarchy && !b.dead) { b.started = true; b.Call("Start"); }
+            if (!b.started && Live(b)) { b.started = true; b.Call("Start"); }
         Time.deltaTime = Time.fixedDeltaTime;
         if (Time.timeScale > 0) {
             Each("FixedUpdate");
