@@ -9,6 +9,7 @@ public class FlyCamera : MonoBehaviour {
 
 	
 	void Update() {
+		pos = new Vector2();
 		if (Input.touchCount > 0)   
 		{
 			Touch touch = Input.GetTouch(0);

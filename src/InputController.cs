@@ -296,6 +296,8 @@ public class InputController : MonoBehaviour {
             {
                 Level.loadGame = 0;
 
+                Time.timeScale = 1;
+
       Application.LoadLevel("LoadGameplay");
             }
 
@@ -309,7 +311,7 @@ public class InputController : MonoBehaviour {
         Application.LoadLevel("LoadGameplay");
             }
 
-            else if(tut_next)
+            else if(tut_next && isDown)
             {
                 main.NextTutorial();
             }
@@ -324,7 +326,7 @@ public class InputController : MonoBehaviour {
                 main.CloseExam();
             }
 
-            else if(share_fb)
+            else if(share_fb && isDown)
             {
                 // The 500 XP bonus is granted only while main.plus_500 is false.
                 if(!main.plus_500)
@@ -335,7 +337,7 @@ public class InputController : MonoBehaviour {
                 FacebookSNS.Instance().PostStoryWithFeedDialog(string.Empty, "Motorcycle Driving School", "Free Download", "Beat my score on Motorcycle Driving School", "https://play.google.com/store/apps/details?id=com.selvonex.motodriving", "http://www.selvonex.com/wp-content/uploads/2014/08/icon_144.png", string.Empty);
             }
 
-            else if(share_g)
+            else if(share_g && isDown)
             {
                 if(!main.plus_500)
                 {

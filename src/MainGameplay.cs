@@ -130,7 +130,7 @@ public class MainGameplay : UnityEngine.MonoBehaviour {
 		{
 			tempMap = (GameObject)Instantiate (Resources.Load(GetMapName()), Vector3.zero, Quaternion.identity);
 		}
-		else if (Level.freeride == 1)
+		else
 		{
 			tempMap = (GameObject)Instantiate (Resources.Load(GetMapName()), Vector3.zero, Quaternion.identity);
 			
@@ -698,6 +698,7 @@ public class MainGameplay : UnityEngine.MonoBehaviour {
 		}
 		
 		w.alpha = 0f;
+		w.gameObject.SetActive (false);
 	}
 	
 	/// <summary>

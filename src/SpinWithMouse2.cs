@@ -131,7 +131,8 @@ public class SpinWithMouse2 : MonoBehaviour
 			
 			#endregion
 			
-			totAngle += newAngle - lastAngle;
+			newAngle = transform.eulerAngles.z;
+			totAngle += Mathf.DeltaAngle(lastAngle, newAngle);
 			
 			
 			Debug.Log (totAngle / 180f);

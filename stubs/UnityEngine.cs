@@ -108,6 +108,7 @@ public static class Mathf {
     public static float MoveTowards(float from, float to, float maxStep) {
         return Math.Abs(to - from) <= maxStep ? to : from + Math.Sign(to - from) * maxStep;
     }
+    public static float DeltaAngle(float from, float to) { return ((to - from) % 360 + 540) % 360 - 180; }
     public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 }
 

@@ -126,6 +126,7 @@ public class GameplayTests {
         Assert.Contains("xp 0 XP", Game.Status());
         Assert.Equal(1, Time.timeScale);
         Assert.Equal("the main menu is asked for; it is no part of this code", Run("tap pause", "tap pause_btn_mainmenu"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -162,6 +163,7 @@ public class GameplayTests {
 
         Game.Start("0", "1");
         Level.freeride = 2;
+        Run("tap pause", "tap pause_btn_restart");
         Game.main.xp_points = -600;
         Assert.DoesNotContain("result", Run("frames 1"));
     }
@@ -246,7 +248,7 @@ public class GameplayTests {
     [Fact]
     public void TutorialPanelsNextSkipAndHint() {
         Game.Start("0", "0");
-        Run("press tut_next");
+        Run("tap tut_next");
         Assert.True(Game.main.tuts_panels[1].activeSelf && !Game.main.tuts_panels[0].activeSelf);
         Assert.Contains("hint is not shown", Run("tap hint", "tap hint"));
         Assert.Contains("panels Dashboard,Left,Right |", Run("tap tut_skip"));
@@ -258,8 +260,13 @@ public class GameplayTests {
         Game.Start("0", "1");
         Run("finish");
         int total = Level.GetTotalXp();
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.IO.StringWriter printed = new System.IO.StringWriter();
+        System.Console.SetOut(printed);
         Run("tap share_fb", "tap share_g");
+        System.Console.SetOut(stdout);
         Assert.Equal(total + 500, Level.GetTotalXp());
+        Assert.Equal(2, printed.ToString().Split('\n', System.StringSplitOptions.RemoveEmptyEntries).Length); // one post, one link
         Assert.False(GameObject.Find("plus_500"));
     }
 

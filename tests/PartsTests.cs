@@ -120,11 +120,11 @@ public class PartsTests {
     }
 
     [Fact]
-    public void FlyCameraPansByHalfTheDrag() {
+    public void FlyCameraPansByHalfTheDragAndStopsWithIt() {
         FlyCamera fly = new GameObject("fly").AddComponent<FlyCamera>();
         fly.transform.position = new Vector3(0, 30, 0);
         Input.touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(10, 20) });
-        Frames(1);
+        Frames(2);
         Assert.Equal("(5.0, 30.0, 10.0)", fly.transform.position.ToString());
     }
 }
