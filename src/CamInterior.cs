@@ -28,7 +28,7 @@ public class CamInterior : MonoBehaviour {
     transform.position = Pos.position;
     // Uses the anchor's pitch plus 5 degrees and its yaw plus the touch offset. Roll is always
     // zero.
-    transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(Pos.transform.eulerAngles.x +5,Pos.eulerAngles.y + rot ,0),Time.deltaTime*15);
+    transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.Euler(Pos.eulerAngles.x +5,Pos.eulerAngles.y + rot ,0),Time.deltaTime*15);
     
   }
 }

@@ -8,7 +8,7 @@ using System.Collections;
 /// Game screen controller: builds the scene from the static Level selection in OnEnable, then
 /// drives the HUD, pause and the win/fail flow each frame.
 /// </summary>
-public class MainGameplay : UnityEngine.MonoBehaviour {
+public class MainGameplay : MonoBehaviour {
 	
 	public CameraControl main_camera;
 	public BikeControl bikeController;
