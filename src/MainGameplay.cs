@@ -192,20 +192,16 @@ public class MainGameplay : MonoBehaviour {
 		// vehicle.
 		if (levelSettings.rain)
 		{
-			GameObject PREF = (GameObject)Instantiate (Resources.Load ("FX_Rain"), 
-			                                           Vector3.zero,
-			                                           Quaternion.identity);
-			
-			fx_rain = PREF.transform;
+			fx_rain = ((GameObject)Instantiate (Resources.Load ("FX_Rain"), 
+			                                    Vector3.zero,
+			                                    Quaternion.identity)).transform;
 		}
 		
 		if (levelSettings.snow)
 		{
-			GameObject PREF = (GameObject)Instantiate (Resources.Load ("FX_Snow"), 
-			                                           Vector3.zero,
-			                                           Quaternion.identity);
-			
-			fx_snow = PREF.transform;
+			fx_snow = ((GameObject)Instantiate (Resources.Load ("FX_Snow"), 
+			                                    Vector3.zero,
+			                                    Quaternion.identity)).transform;
 		}
 		
 		park_with_reverse = levelSettings.finish_point_reverse;
