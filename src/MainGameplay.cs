@@ -356,12 +356,12 @@ public class MainGameplay : MonoBehaviour {
 	private IEnumerator LoadPart2 ()
 	{
 		
-		ResourceRequest tempg = Resources.LoadAsync (GetMapName () + "b");
-		tempg.priority = 0;
+		ResourceRequest request = Resources.LoadAsync (GetMapName () + "b");
+		request.priority = 0;
 		// Waits one frame and then instantiates; the asset may still be null if the async load is
 		// not finished.
 		yield return 0;
-		Instantiate (tempg.asset, Vector3.zero, Quaternion.identity);
+		Instantiate (request.asset, Vector3.zero, Quaternion.identity);
 		
 	}
 	
